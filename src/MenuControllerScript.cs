@@ -69,7 +69,7 @@ public class MenuControllerScript : MonoBehaviour
     }
     public void timeUnlimited()
     {
-          
+        timeChosen(1);
     }
     public void modeChosen(int choice)
     {
@@ -116,10 +116,8 @@ public class MenuControllerScript : MonoBehaviour
         }
         else if (ModeTimeChallenge[1] == 2)
         {
-            // Option 2 sets currentTime twice and never sets startingtime, so startGameInTimer
-            // would still use the previous startingtime.
             timer.currentTime = 45;
-            timer.currentTime = 45;
+            timer.startingtime = 45;
             timerObject.SetActive(true);
         }
         else if (ModeTimeChallenge[1] == 3)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a clip and source, but Start and Update do nothing with them.
+/// Plays the loop clip on its audio source from Start, looping when islooping is set.
 /// </summary>
 public class MusicController : MonoBehaviour
 {
@@ -11,7 +11,9 @@ public class MusicController : MonoBehaviour
 
     void Start()
     {
-         
+        audioSource.clip = loop;
+        audioSource.loop = islooping;
+        audioSource.Play();
     }
 
     // Update is called once per frame

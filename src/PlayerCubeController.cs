@@ -113,7 +113,7 @@ public class PlayerCubeController : MonoBehaviour
                 }
                 else
                 {
-                Destroy(Instantiate(inparticles, collision.transform.position, collision.transform.rotation, collision.transform), 1f);
+                Destroy(Instantiate(outparticles, collision.transform.position, collision.transform.rotation, collision.transform), 1f);
 
                 Destroy(Instantiate(Highportalsound), 0.75f);
                     slipping = false;
