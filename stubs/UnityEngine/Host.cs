@@ -142,10 +142,12 @@ namespace UnityEngine
         static IEnumerable<(T, T)> Overlaps<T>(Func<T, Vector3> size, bool flat) where T : Behaviour
         {
             var boxes = objects.Where(o => o.Live).SelectMany(o => o.GetComponents<T>()).Where(c => c.enabled).ToArray();
+            var at = boxes.Select(c => c.transform.position).ToArray();
+            var sizes = boxes.Select(size).ToArray();
             for (int i = 0; i < boxes.Length; i++)
                 for (int j = i + 1; j < boxes.Length; j++)
                 {
-                    Vector3 d = boxes[i].transform.position - boxes[j].transform.position, s = size(boxes[i]) + size(boxes[j]);
+                    Vector3 d = at[i] - at[j], s = sizes[i] + sizes[j];
                     if (Math.Abs(d.x) * 2 < s.x && Math.Abs(d.y) * 2 < s.y && (flat || Math.Abs(d.z) * 2 < s.z))
                         yield return (boxes[i], boxes[j]);
                 }

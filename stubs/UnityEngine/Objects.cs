@@ -80,7 +80,7 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
     }
 
