@@ -149,7 +149,7 @@ public static class Program
             var cell = Cell(square.transform.position);
             if (cell.HasValue) grid[cell.Value.row][cell.Value.column] = square.spriterenderer.sprite?.name[0] ?? '?';
         }
-        var player = Host.objects.Select(o => o.GetComponent<PlayerCubeController>()).First(p => p != null);
+        var player = Find<PlayerCubeController>();
         bool shown = player.gameObject.activeSelf && player.spriterenderer.color.a > 0;
         var playerCell = Cell(player.transform.position);
         if (shown && playerCell.HasValue)
@@ -159,9 +159,12 @@ public static class Program
         foreach (var text in live.SelectMany(o => o.GetComponents<Text>())) Console.WriteLine($"{text.gameObject.name}: {text.text}");
         var others = live.Where(o => o.GetComponent<SquareController>() == null && o.GetComponent<PlayerCubeController>() == null && o.GetComponent<Text>() == null);
         Console.WriteLine("objects: " + string.Join(", ", others.Select(o => o.name)));
-        var audioSource = Host.objects.Select(o => o.GetComponent<AudioSource>()).First(a => a != null);
+        var audioSource = Find<AudioSource>();
         Console.WriteLine($"time scale: {Time.timeScale}; music: volume {audioSource.volume}, {(audioSource.isPlaying ? "playing" : "stopped")}");
     }
+
+    // The first live object's component of that type, inactive objects included.
+    public static T Find<T>() => Host.objects.Select(o => o.GetComponent<T>()).First(c => c != null);
 
     static (int row, int column)? Cell(Vector3 position)
     {

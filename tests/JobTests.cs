@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Program;
 
 // The stand-in's state is global, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,7 +19,6 @@ public class JobTests
         Host.Frame();
     }
 
-    static T Find<T>() => Host.objects.Select(o => o.GetComponent<T>()).First(c => c != null);
     static GameObject Named(string name) => Host.objects.FirstOrDefault(o => o.name == name);
     static bool Shown(string name) => Named(name)?.activeSelf == true;
     static MenuControllerScript Menu => Find<MenuControllerScript>();
