@@ -108,7 +108,7 @@ public class PlayerCubeController : MonoBehaviour
 
                 slipping = true;
                     underneath = true;
-                    spriterenderer.color = new Color(0, 0, 0, 0);
+                    spriterenderer.color = Color.clear;
 
                 }
                 else
