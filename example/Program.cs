@@ -49,7 +49,7 @@ public static class Program
         var player = playerCube.AddComponent<PlayerCubeController>();
         player.spriterenderer = playerCube.AddComponent<SpriteRenderer>();
         playerCube.AddComponent<Collider2D>().size = new Vector2(0.5f, 0.5f);
-        for (int n = 0; n < 8; n++) player.Scale[n] = Make($"Scale[{n}]", asset: true);
+        for (int n = 0; n < player.Scale.Length; n++) player.Scale[n] = Make($"Scale[{n}]", asset: true);
         player.redparticles = Make("redparticles", asset: true);
         player.inparticles = Make("inparticles", asset: true);
         player.outparticles = Make("outparticles", asset: true);
@@ -142,7 +142,7 @@ public static class Program
     // shown; then the player, the texts, the other active objects, the time scale and the music.
     static void Print()
     {
-        var grid = Enumerable.Range(0, 15).Select(_ => Enumerable.Repeat('.', 15).ToArray()).ToArray();
+        var grid = Enumerable.Range(0, PuzzleMakerController.size).Select(_ => Enumerable.Repeat('.', PuzzleMakerController.size).ToArray()).ToArray();
         var live = Host.objects.Where(o => o.activeSelf).ToList();
         foreach (var square in live.Select(o => o.GetComponent<SquareController>()).Where(s => s != null))
         {
@@ -169,6 +169,7 @@ public static class Program
     static (int row, int column)? Cell(Vector3 position)
     {
         int x = (int)Math.Round(position.x), y = (int)Math.Round(position.y);
-        return x >= 1 && x <= 15 && y >= 1 && y <= 15 ? (15 - y, x - 1) : null;
+        return x >= 1 && x <= PuzzleMakerController.size && y >= 1 && y <= PuzzleMakerController.size
+            ? (PuzzleMakerController.size - y, x - 1) : null;
     }
 }
